@@ -1,0 +1,70 @@
+using UnityEngine;
+
+namespace VelsaVio.Devices
+{
+    /// <summary>
+    /// Three-input NOR gate. Its pins are private and are built in OnInit.
+    /// </summary>
+    public class Device_Gate3_Nor : ComponentBase
+    {
+        private Divices_Main Pin_Input1;
+        private Divices_Main Pin_Input2;
+        private Divices_Main Pin_Input3;
+        private Divices_Main Pin_Output;
+
+        private Texture _tex;
+
+        protected override void OnInit()
+        {
+            base.OnInit();
+
+            SetBounds(new Vector2(.36f, .36f));
+            SetColliderBounds(new Vector2(.24f, .2f));
+
+            // The texture is loaded by name from Resources. A missing asset leaves _tex null.
+            _tex = Resources.Load<Texture>("gate3_nor");
+
+            // Three inputs, 0.07 apart, sit on the left edge, and the output sits on the right
+            // edge.
+            Pin_Input1 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.07f));
+            Pin_Input2 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
+            Pin_Input3 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.07f));
+            Pin_Output = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
+        }
+
+        /// <summary>
+        /// Texture and colour are applied before SetPass(0) activates the pass for drawing.
+        /// </summary>
+        protected override void ConfigureMaterial()
+        {
+            MaterialManager.SetTexture(_tex);
+            MaterialManager.SetScale(Vector2.one);
+            MaterialManager.SetColor(GetColor());
+            MaterialManager.Material.SetPass(0);
+        }
+
+        protected override void Calculate()
+        {
+            // UNDEFINED is output only when CheckLogic holds on all three inputs.
+            if (CheckLogic(Pin_Input1.Pin.Logic) &&
+                CheckLogic(Pin_Input2.Pin.Logic) &&
+                CheckLogic(Pin_Input3.Pin.Logic))
+            {
+                Pin_Output.Pin.Logic.State = SignalValue.UNDEFINED;
+                return;
+            }
+
+            // HIGH only when every input is exactly LOW. Any other state on any input gives LOW.
+            if (Pin_Input1.Pin.Logic.State == SignalValue.LOW &&
+                Pin_Input2.Pin.Logic.State == SignalValue.LOW &&
+                Pin_Input3.Pin.Logic.State == SignalValue.LOW)
+            {
+                Pin_Output.Pin.Logic.State = SignalValue.HIGH;
+            }
+            else
+            {
+                Pin_Output.Pin.Logic.State = SignalValue.LOW;
+            }
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+
+namespace VelsaVio.Devices
+{
+    /// <summary>
+    /// Two-input NAND gate. Its pins are built in OnInit.
+    /// </summary>
+    public class Device_Gate_Nand : ComponentBase
+    {
+
+        public Divices_Main Pin_Input1;
+        public Divices_Main Pin_Input2;
+        public Divices_Main Pin_Output;
+
+        private Texture _tex;
+
+        protected override void OnInit()
+        {
+            base.OnInit();
+
+            SetBounds(new Vector2(.36f, .36f));
+            SetColliderBounds(new Vector2(.24f, .2f));
+
+            // The texture is loaded by name from Resources. A missing asset gives null.
+            _tex = Resources.Load<Texture>("gate_nand");
+
+            // Inputs sit 0.05 above and below the center on the left edge.
+            Pin_Input1 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.05f));
+            Pin_Input2 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.05f));
+            Pin_Output = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
+        }
+
+        protected override void Calculate()
+        {
+            // UNDEFINED only when CheckLogic is true for both inputs.
+            if (CheckLogic(Pin_Input1.Pin.Logic) && CheckLogic(Pin_Input2.Pin.Logic))
+            {
+                Pin_Output.Pin.Logic.State = SignalValue.UNDEFINED;
+                return;
+            }
+
+            // LOW only when both inputs are exactly HIGH. Anything else gives HIGH.
+            if (Pin_Input1.Pin.Logic.State == SignalValue.HIGH &&
+                Pin_Input2.Pin.Logic.State == SignalValue.HIGH)
+            {
+                Pin_Output.Pin.Logic.State = SignalValue.LOW;
+            }
+            else
+            {
+                Pin_Output.Pin.Logic.State = SignalValue.HIGH;
+            }
+        }
+
+        /// <summary>
+        /// The material is configured before SetPass(0) activates it.
+        /// </summary>
+        protected override void ConfigureMaterial()
+        {
+            MaterialManager.SetTexture(_tex);
+            MaterialManager.SetScale(Vector2.one);
+            MaterialManager.SetColor(GetColor());
+            MaterialManager.Material.SetPass(0);
+        }
+    }
+}

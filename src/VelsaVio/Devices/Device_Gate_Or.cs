@@ -1,0 +1,64 @@
+using UnityEngine;
+
+namespace VelsaVio.Devices
+{
+    /// <summary>
+    /// Two-input OR gate. Its pins are private and are built in OnInit.
+    /// </summary>
+    public class Device_Gate_Or : ComponentBase
+    {
+        private Divices_Main Pin_Input1;
+        private Divices_Main Pin_Input2;
+        private Divices_Main Pin_Output;
+
+        private Texture _tex;
+
+        protected override void OnInit()
+        {
+            base.OnInit();
+
+            SetBounds(new Vector2(.36f, .36f));
+            SetColliderBounds(new Vector2(.24f, .2f));
+
+            // The texture is loaded by name from Resources. A missing asset gives null.
+            _tex = Resources.Load<Texture>("gate_or");
+
+            // Inputs sit 0.05 above and below the center on the left edge.
+            Pin_Input1 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.05f));
+            Pin_Input2 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.05f));
+            Pin_Output = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
+        }
+
+        /// <summary>
+        /// Texture and colour are set before SetPass(0) activates the material.
+        /// </summary>
+        protected override void ConfigureMaterial()
+        {
+            MaterialManager.SetTexture(_tex);
+            MaterialManager.SetScale(Vector2.one);
+            MaterialManager.SetColor(GetColor());
+            MaterialManager.Material.SetPass(0);
+        }
+
+        protected override void Calculate()
+        {
+            // UNDEFINED only when CheckLogic holds for both inputs.
+            if (CheckLogic(Pin_Input1.Pin.Logic) && CheckLogic(Pin_Input2.Pin.Logic))
+            {
+                Pin_Output.Pin.Logic.State = SignalValue.UNDEFINED;
+                return;
+            }
+
+            // One HIGH input is enough for HIGH. Other states count as false.
+            if (Pin_Input1.Pin.Logic.State == SignalValue.HIGH ||
+                Pin_Input2.Pin.Logic.State == SignalValue.HIGH)
+            {
+                Pin_Output.Pin.Logic.State = SignalValue.HIGH;
+            }
+            else
+            {
+                Pin_Output.Pin.Logic.State = SignalValue.LOW;
+            }
+        }
+    }
+}

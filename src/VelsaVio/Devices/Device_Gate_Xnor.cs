@@ -1,0 +1,63 @@
+using UnityEngine;
+
+namespace VelsaVio.Devices
+{
+    /// <summary>
+    /// Two-input XNOR gate. Its pins are created in OnInit.
+    /// </summary>
+    public class Device_Gate_Xnor : ComponentBase
+    {
+        private Divices_Main Pin_Input1;
+        private Divices_Main Pin_Input2;
+        private Divices_Main Pin_Output;
+
+        private Texture _tex;
+
+        protected override void OnInit()
+        {
+            base.OnInit();
+
+            SetBounds(new Vector2(.36f, .36f));
+            SetColliderBounds(new Vector2(.24f, .2f));
+
+            // The texture is loaded by name from Resources. A missing asset gives null.
+            _tex = Resources.Load<Texture>("gate_xnor");
+
+            Pin_Input1 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.05f));
+            Pin_Input2 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.05f));
+            Pin_Output = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
+        }
+
+        /// <summary>
+        /// The material is configured before SetPass(0) so the draw uses this gate's settings.
+        /// </summary>
+        protected override void ConfigureMaterial()
+        {
+            MaterialManager.SetTexture(_tex);
+            MaterialManager.SetScale(Vector2.one);
+            MaterialManager.SetColor(GetColor());
+            MaterialManager.Material.SetPass(0);
+        }
+
+        protected override void Calculate()
+        {
+            // UNDEFINED only when CheckLogic is true for both inputs.
+            if (CheckLogic(Pin_Input1.Pin.Logic) && CheckLogic(Pin_Input2.Pin.Logic))
+            {
+                Pin_Output.Pin.Logic.State = SignalValue.UNDEFINED;
+                return;
+            }
+
+            // Compares the raw states, so any two equal states give HIGH, not just HIGH/HIGH or
+            // LOW/LOW. For example, UNDEFINED with UNDEFINED gives HIGH.
+            if (Pin_Input1.Pin.Logic.State == Pin_Input2.Pin.Logic.State)
+            {
+                Pin_Output.Pin.Logic.State = SignalValue.HIGH;
+            }
+            else
+            {
+                Pin_Output.Pin.Logic.State = SignalValue.LOW;
+            }
+        }
+    }
+}
