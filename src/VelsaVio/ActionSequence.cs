@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Rendering;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.SceneManagement;
@@ -78,10 +77,13 @@ namespace VelsaVio
 
 			if(_actions.Count > 0)
 			{
-				IAction act = _actions.Last();
+				// The last step is removed by its index, taken before Perform (which may record
+				// steps); Remove(act) would drop the first equal step instead.
+				int last = _actions.Count - 1;
+				IAction act = _actions[last];
 				act.Perform();
 
-				_actions.Remove(act);
+				_actions.RemoveAt(last);
 			}
 
 			CheckSequence();

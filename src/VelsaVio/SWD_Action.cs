@@ -90,7 +90,7 @@ namespace VelsaVio
             // run reserved value functions -- if we don't do this here it won't undo properly
             if (R != null)
             {
-                string[] components = R.Split(':');
+                string[] components = R.Split(new[] { ':' }, 2);
                 System.Object value = null;
                 switch (components[0])
                 {

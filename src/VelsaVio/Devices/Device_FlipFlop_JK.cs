@@ -58,15 +58,27 @@ namespace VelsaVio.Devices
 
         private void Trigger()
         {
-            // Only J=K=HIGH changes the outputs. Every other J/K combination leaves Q and notQ as
-            // they are.
-            if (Pin_J.Logic.State == SignalValue.HIGH && Pin_K.Logic.State == SignalValue.HIGH)
+            // J=HIGH,K=LOW sets Q, J=LOW,K=HIGH resets it, both HIGH toggles; both LOW, or any
+            // UNDEFINED input, holds.
+            SignalValue j = Pin_J.Logic.State;
+            SignalValue k = Pin_K.Logic.State;
+            if (j == SignalValue.HIGH && k == SignalValue.HIGH)
             {
                 // The temporary keeps the old Q so the two pins swap instead of both taking the
                 // notQ value.
                 SignalValue state = Pin_Q.Logic.State;
                 Pin_Q.Logic.State = Pin_notQ.Logic.State;
                 Pin_notQ.Logic.State = state;
+            }
+            else if (j == SignalValue.HIGH && k == SignalValue.LOW)
+            {
+                Pin_Q.Logic.State = SignalValue.HIGH;
+                Pin_notQ.Logic.State = SignalValue.LOW;
+            }
+            else if (j == SignalValue.LOW && k == SignalValue.HIGH)
+            {
+                Pin_Q.Logic.State = SignalValue.LOW;
+                Pin_notQ.Logic.State = SignalValue.HIGH;
             }
         }
 

@@ -36,7 +36,7 @@ namespace VelsaVio.UI
         void Update()
         {
             if (InputController.Input_End() && !RectTransformUtility.RectangleContainsScreenPoint(transform as RectTransform,
-                    InputController.InputPosition))
+                    Input.mousePosition))
             {
                 gameObject.SetActive(false);
             }

@@ -167,8 +167,8 @@ namespace VelsaVio.UI
 
 			_expression.TrimEnd();
 			
-			// Only A–J count as variables, in order of first appearance. F and T are outside this
-			// set, so replacing a letter never hits an earlier replacement.
+			// Only A–J count as variables, in order of first appearance. F is also the false
+			// literal, so each row replaces all variables in one pass.
 			string variables = "ABCDEFGHIJ";
 
 			string buildVar = string.Empty;
@@ -201,12 +201,7 @@ namespace VelsaVio.UI
 				// ToArray copied the previous row, so the list can be reused.
 				headline.Clear();
 
-				string evalStr = _expression;
-
-				for(int v = 0; v < buildVar.Length; v++)
-				{
-					evalStr = evalStr.Replace(buildVar[v], strings[i][v]);
-				}
+				string evalStr = new string(_expression.Select(c => buildVar.IndexOf(c) >= 0 ? strings[i][buildVar.IndexOf(c)] : c).ToArray());
 
 				foreach(char v in strings[i])
 					headline.Add(v.ToString());

@@ -26,7 +26,7 @@ namespace VelsaVio.UI {
         void Update() {
             // Closes only when input ends outside the picker's rectangle, so taps inside keep it
             // open.
-            if (InputController.Input_End() && !RectTransformUtility.RectangleContainsScreenPoint(transform as RectTransform, InputController.InputPosition)) {
+            if (InputController.Input_End() && !RectTransformUtility.RectangleContainsScreenPoint(transform as RectTransform, Input.mousePosition)) {
                 gameObject.SetActive(false);
             }
         }

@@ -32,7 +32,7 @@ namespace VelsaVio.UI
 
         private void Update()
         {
-            if (InputController.Input_End() && !RectTransformUtility.RectangleContainsScreenPoint(transform as RectTransform, InputController.InputPosition))
+            if (InputController.Input_End() && !RectTransformUtility.RectangleContainsScreenPoint(transform as RectTransform, Input.mousePosition))
             {
                 gameObject.SetActive(false);
             }

@@ -1,0 +1,7 @@
+namespace VelsaVio
+{
+	public interface IAction
+	{
+		void Perform();
+	}
+}

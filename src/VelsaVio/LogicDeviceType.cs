@@ -1,0 +1,8 @@
+namespace VelsaVio
+{
+	public enum LogicDeviceType
+	{
+		INPUT,
+		OUTPUT
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace VelsaVio.SWD
+{
+	public class LoadSchemeEventData : EventArgs
+	{
+		public string Scheme { get; private set; }
+
+		public LoadSchemeEventData(string scheme)
+		{
+			Scheme = scheme;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace VelsaVio
+{
+	public enum SignalValue
+	{
+		LOW,
+		HIGH,
+		UNDEFINED
+	}
+}

@@ -1,0 +1,10 @@
+namespace VelsaVio
+{
+	public enum TextureType
+	{
+		Normal,
+		Dashed,
+		Pin,
+		Midpoint
+	}
+}
