@@ -15,7 +15,7 @@ namespace UnityEngine
 		public static string ToJson(object obj, bool prettyPrint)
 		{
 			if (obj == null) return "";
-			return Write(obj, obj.GetType()).ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = prettyPrint });
+			return Write(obj, obj.GetType()).ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = prettyPrint, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 		}
 		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
 		public static object FromJson(string json, Type type) { return Json.Read(JsonNode.Parse(json), type, null); }
