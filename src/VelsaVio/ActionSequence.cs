@@ -155,8 +155,16 @@ namespace VelsaVio
 			{
 				foreach(Action_CreateWire wire in document.Wires)
 				{
-					if(!EntityBase.IsEntityExists(wire.Id))
-						wire.Perform();
+					if(EntityBase.IsEntityExists(wire.Id))
+						continue;
+
+					// The parts and pins above already joined their pins under new ids; the
+					// saved wire takes the place of that copy.
+					var copy = EntityBase.Objects.Find(o => o is Entity_Wire w &&
+						((w.Pin1.Identifier == wire.P1 && w.Pin2.Identifier == wire.P2) || (w.Pin1.Identifier == wire.P2 && w.Pin2.Identifier == wire.P1)));
+					if(copy != null)
+						copy.Remove();
+					wire.Perform();
 				}
 			}
 

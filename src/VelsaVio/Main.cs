@@ -138,8 +138,6 @@ namespace VelsaVio
 		{
 			_newPin = sender as Entity_Pin;
 
-			ActionSequence.Instance.ReadAction();
-
 			StartCoroutine(NewConnection());
 		}
 
@@ -189,6 +187,10 @@ namespace VelsaVio
 				_newPin = null;
 				yield break;
 			}
+
+			// Only a wire that is made records its step; a refused or dropped drag leaves none.
+			if (!CheckWire(_newPin, pin))
+				ActionSequence.Instance.ReadAction();
 
 			CreateConnection(_newPin, pin);
 
