@@ -162,5 +162,28 @@ namespace Tests
 			Assert.Equal(before, Circuit());
 			Assert.Contains("undo hidden", Run("show"));
 		}
+
+		[Fact]
+		public void PinchZoomsOutWithinBoundsOnTouch()
+		{
+			UnityEngine.Application.platform = UnityEngine.RuntimePlatform.Android;
+			try
+			{
+				// The fingers close from 240 px apart to 200: the size grows by 40 * 0.05 / 3.
+				UnityEngine.Input.SetTouches(new UnityEngine.Touch { position = new UnityEngine.Vector2(300, 240), deltaPosition = new UnityEngine.Vector2(20, 0) },
+					new UnityEngine.Touch { position = new UnityEngine.Vector2(500, 240), deltaPosition = new UnityEngine.Vector2(-20, 0) });
+				Run("wait 1");
+				Assert.EndsWith("size 2.17", Lines("camera").Single());
+				Run("wait 1");
+				Assert.EndsWith("size 2.83", Lines("camera").Single());
+				Run("wait 3");
+				Assert.EndsWith("size 2.83", Lines("camera").Single());
+			}
+			finally
+			{
+				UnityEngine.Input.SetTouches();
+				UnityEngine.Application.platform = UnityEngine.RuntimePlatform.LinuxPlayer;
+			}
+		}
 	}
 }
