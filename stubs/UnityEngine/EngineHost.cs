@@ -51,7 +51,6 @@ namespace UnityEngine
 		/// <summary>Host side: one frame: FixedUpdate, Update, coroutines, render callbacks, destroys.</summary>
 		public static void RunFrame()
 		{
-			Time.frameCount++;
 			Time.time += Time.deltaTime;
 			var list = Hierarchy(false).SelectMany(g => g._components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
 			foreach (var b in list)
@@ -217,8 +216,6 @@ namespace UnityEngine
 			EngineHost.CreatingAssets = false;
 			g._asset = false;
 			g._activeSelf = src._activeSelf;
-			g.layer = src.layer;
-			g.tag = src.tag;
 			if (src.transform is RectTransform srt)
 			{
 				MakeRect(g);

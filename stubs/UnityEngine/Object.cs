@@ -8,8 +8,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Class)] public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 
 	public class Object
 	{
@@ -35,15 +33,6 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			var copy = Instantiate(original);
-			var t = copy is GameObject g ? g.transform : (copy as Component).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return copy;
-		}
-		public static Object Instantiate(Object original) { return Instantiate(original, null); }
 		public static Object Instantiate(Object original, Transform parent)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -59,8 +48,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { if (obj != null) EngineHost.QueueDestroy(obj); }
-		public static void DestroyImmediate(Object obj) { if (obj != null) EngineHost.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object obj) { }
 
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object
@@ -89,8 +76,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return (Transform)_components[0]; } }
 		public GameObject gameObject { get { return this; } }
-		public int layer;
-		public string tag = "Untagged";
 		public bool activeSelf { get { return _activeSelf; } }
 		public bool activeInHierarchy
 		{
@@ -143,7 +128,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return _go; } }
 		public Transform transform { get { return _go.transform; } }
 		public override string name { get { return _go.name; } set { _go.name = value; } }
-		public string tag { get { return _go.tag; } }
 
 		public T GetComponent<T>() { return _go.GetComponent<T>(); }
 		public Component GetComponent(Type t) { return _go.GetComponent(t); }
@@ -207,9 +191,6 @@ namespace UnityEngine
 			if (!co._done) EngineHost.Coroutines.Add(co);
 			return co;
 		}
-		public void StopCoroutine(Coroutine co) { if (co != null) co._done = true; }
-		public void StopAllCoroutines() { foreach (var co in EngineHost.Coroutines.Where(c => c._owner == this)) co._done = true; }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -226,8 +207,6 @@ namespace UnityEngine
 		internal readonly float _seconds;
 		public WaitForSeconds(float seconds) { _seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public abstract class CustomYieldInstruction
 	{
 		public abstract bool keepWaiting { get; }

@@ -26,7 +26,6 @@ namespace UnityEngine
 	public class PolygonCollider2D : Collider2D
 	{
 		public Vector2[] points = new Vector2[0];
-		public void SetPath(int index, Vector2[] path) { points = path; }
 
 		internal override bool Contains(Vector2 p)
 		{

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public delegate void CameraCallback(Camera cam);
 		public static CameraCallback onPostRender;
 
-		public bool orthographic = true;
 		public float orthographicSize = 5;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
 		public RenderTexture targetTexture;
@@ -29,8 +28,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 		float UnitsPerPixel { get { return 2 * orthographicSize / Screen.height; } }
 
 		public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -64,16 +61,11 @@ namespace UnityEngine
 
 	public static class GL
 	{
-		public const int LINES = 1, LINE_STRIP = 2, TRIANGLES = 4, QUADS = 7;
+		public const int LINES = 1, QUADS = 7;
 		public static void Begin(int mode) { }
 		public static void End() { }
 		public static void Vertex(Vector3 v) { }
-		public static void Vertex3(float x, float y, float z) { }
 		public static void TexCoord(Vector3 v) { }
-		public static void TexCoord2(float x, float y) { }
-		public static void Color(Color c) { }
-		public static void PushMatrix() { }
-		public static void PopMatrix() { }
 	}
 
 	public class Shader : Object
@@ -88,21 +80,17 @@ namespace UnityEngine
 		public Texture mainTexture;
 		public Vector2 mainTextureScale = Vector2.one;
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; color = source.color; }
 		public void SetColor(string property, Color c) { if (property == "_Color") color = c; }
 		public void SetTexture(string property, Texture t) { if (property == "_MainTex") mainTexture = t; }
-		public void SetFloat(string property, float value) { }
 		public bool SetPass(int pass) { return true; }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; protected set; }
 		public virtual int height { get; protected set; }
-		public FilterMode filterMode;
 	}
 
 	public class RenderTexture : Texture
@@ -110,7 +98,6 @@ namespace UnityEngine
 		public static RenderTexture active;
 		internal Color _fill = Color.black;
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-		public void Release() { }
 	}
 
 	/// <summary>Pixels are kept bottom row first, as in Unity; PNG work goes to StbImageSharp and StbImageWriteSharp.</summary>
@@ -135,8 +122,6 @@ namespace UnityEngine
 			return _pixels[y * width + x];
 		}
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) _pixels[y * width + x] = c; }
-		public Color[] GetPixels() { return (Color[])_pixels.Clone(); }
-		public void SetPixels(Color[] colors) { _pixels = (Color[])colors.Clone(); }
 		public void Apply() { }
 
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -187,7 +172,6 @@ namespace UnityEngine
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot }; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
 	}
 
 	public class TextAsset : Object
@@ -199,7 +183,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public int sortingOrder;
 	}
 
 	public class SpriteRenderer : Renderer
@@ -208,13 +191,9 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 
-	public class MeshRenderer : Renderer { }
-
 	public class TextMesh : Component
 	{
 		public string text = "";
 		public Color color = Color.white;
-		public float characterSize = 1;
-		public int fontSize;
 	}
 }

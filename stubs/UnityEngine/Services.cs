@@ -8,11 +8,10 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Stationary, Ended }
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position, deltaPosition;
 		public TouchPhase phase;
 	}
@@ -30,7 +29,6 @@ namespace UnityEngine
 		public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? _scroll : 0; }
 		public static int touchCount { get { return _touches.Count; } }
 		public static Touch GetTouch(int index) { return _touches[index]; }
-		public static Touch[] touches { get { return _touches.ToArray(); } }
 
 		/// <summary>Host side: the pointer for the next frame; press is 1 (down), -1 (up) or 0 (move).</summary>
 		public static void SetPointer(float x, float y, int press)
@@ -57,7 +55,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get { return fixedDeltaTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static int frameCount { get; internal set; }
 	}
 
 	public static class Screen
@@ -67,7 +64,7 @@ namespace UnityEngine
 		public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
 	public static class Application
 	{
@@ -81,8 +78,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogException(Exception ex) { Console.WriteLine("Exception: " + ex); }
 	}
 
@@ -112,9 +107,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Values[key] = value; Save(); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_file)));
@@ -123,13 +115,12 @@ namespace UnityEngine
 	}
 
 	/// <summary>Stands for the Java bridge: it prints the Java class and the arguments it was made with.</summary>
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public AndroidJavaObject(string className, params object[] args)
 		{
 			Console.WriteLine("AndroidJavaObject " + className + "(" + string.Join(", ", args) + ")");
 		}
-		public void Dispose() { }
 	}
 
 	public static class Handheld
@@ -144,7 +135,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1, pitch = 1;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
@@ -156,7 +146,6 @@ namespace UnityEngine
 		public int samples { get; private set; }
 		public int channels { get; private set; }
 		public int frequency { get; private set; }
-		public float length { get { return (float)samples / frequency; } }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
@@ -167,28 +156,19 @@ namespace UnityEngine
 			Array.Copy(data, 0, _data, offsetSamples * channels, Math.Min(data.Length, _data.Length - offsetSamples * channels));
 			return true;
 		}
-		public bool GetData(float[] data, int offsetSamples)
-		{
-			Array.Copy(_data, offsetSamples * channels, data, 0, Math.Min(data.Length, _data.Length - offsetSamples * channels));
-			return true;
-		}
 	}
 
 	/// <summary>Reads file and http URLs at once; yielding it resumes the next frame.</summary>
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		static readonly System.Net.Http.HttpClient _http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 
-		public string url { get; private set; }
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
 		public override bool keepWaiting { get { return false; } }
-		public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			try
 			{
 				var uri = new Uri(url);
@@ -206,8 +186,6 @@ namespace UnityEngine
 				return tex;
 			}
 		}
-		public void LoadImageIntoTexture(Texture2D tex) { if (bytes != null) tex.LoadImage(bytes); }
-		public void Dispose() { }
 	}
 }
 
@@ -222,7 +200,6 @@ namespace UnityEngine.SceneManagement
 	{
 		/// <summary>The scene is rebuilt by the host's builder at the end of the frame.</summary>
 		public static void LoadScene(string sceneName) { EngineHost.RequestLoad(); }
-		public static void LoadScene(int sceneBuildIndex) { EngineHost.RequestLoad(); }
 		public static Scene GetActiveScene() { return new Scene { name = "Main" }; }
 	}
 }

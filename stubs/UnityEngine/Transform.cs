@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: Transform and RectTransform. Rotations are about z only.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform _parent;
 		internal readonly List<Transform> _children = new List<Transform>();
@@ -30,16 +29,7 @@ namespace UnityEngine
 			get { return Quaternion.Euler(0, 0, WorldAngle); }
 			set { _angle = value.eulerAngles.z - (_parent == null ? 0 : _parent.WorldAngle); }
 		}
-		public Quaternion localRotation
-		{
-			get { return Quaternion.Euler(0, 0, _angle); }
-			set { _angle = value.eulerAngles.z; }
-		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { _angle = value.z; } }
 		public Vector3 forward { get { return Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -51,16 +41,9 @@ namespace UnityEngine
 
 		/// <summary>Turns about the axis; only the z part of the axis counts.</summary>
 		public void Rotate(Vector3 axis, float angle) { _angle += axis.z > 0 ? angle : axis.z < 0 ? -angle : 0; }
-		public void Rotate(Vector3 eulers) { _angle += eulers.z; }
-		public void Rotate(float x, float y, float z) { _angle += z; }
-		public void Translate(Vector3 delta) { position += delta; }
 
 		public Transform parent { get { return _parent; } set { SetParent(value); } }
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
-		public int childCount { get { return _children.Count; } }
-		public Transform GetChild(int index) { return _children[index]; }
-		public IEnumerator GetEnumerator() { return _children.ToList().GetEnumerator(); }
-		public Transform Find(string n) { return _children.FirstOrDefault(c => c.name == n); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -87,7 +70,6 @@ namespace UnityEngine
 
 		public int GetSiblingIndex() { return _parent != null ? _parent._children.IndexOf(this) : EngineHost.Roots.IndexOf(_go); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetSiblingIndex(int index)
 		{
 			if (_parent == null)
@@ -106,9 +88,7 @@ namespace UnityEngine
 	{
 		public Vector2 sizeDelta;
 		public Vector2 offsetMin, offsetMax;
-		public Vector2 anchorMin, anchorMax = Vector2.one, pivot = new Vector2(0.5f, 0.5f);
 
-		public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
 	}
 
 	public static class RectTransformUtility

@@ -48,20 +48,13 @@ namespace UnityEngine.EventSystems
 			return EngineHost.Hierarchy(false).SelectMany(g => g.GetComponents<UI.Graphic>())
 				.Any(g => g.enabled && g.raycastTarget && RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, p));
 		}
-		public bool IsPointerOverGameObject(int pointerId) { return IsPointerOverGameObject(); }
 	}
 
-	public class BaseEventData { }
-	public class PointerEventData : BaseEventData
-	{
-		public Vector2 position;
-		public PointerEventData(EventSystem eventSystem) { position = Input.mousePosition; }
-	}
 
-	public interface IEventSystemHandler { }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+	public class PointerEventData { }
+	public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+	public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 }
 
 namespace UnityEngine.UI
@@ -72,40 +65,23 @@ namespace UnityEngine.UI
 		public bool raycastTarget = true;
 	}
 
-	public class MaskableGraphic : Graphic { }
-
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public bool preserveAspect;
 	}
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text = "";
 		public TextAnchor alignment;
-		public int fontSize = 14;
 	}
 
-	public class Selectable : UIBehaviour
-	{
-		public bool interactable = true;
-	}
-
-	public class Button : Selectable
-	{
-		public UnityEvent onClick = new UnityEvent();
-	}
-
-	public class InputField : Selectable
+	public class InputField : UIBehaviour
 	{
 		public class SubmitEvent : UnityEvent<string> { }
-		public class OnChangeEvent : UnityEvent<string> { }
 
 		[SerializeField] string m_Text = "";
-		public Text textComponent;
 		public SubmitEvent onEndEdit = new SubmitEvent();
-		public OnChangeEvent onValueChanged = new OnChangeEvent();
 
 		public string text
 		{
@@ -113,13 +89,11 @@ namespace UnityEngine.UI
 			set
 			{
 				m_Text = value ?? "";
-				if (textComponent != null) textComponent.text = m_Text;
-				onValueChanged.Invoke(m_Text);
 			}
 		}
 	}
 
-	public class Slider : Selectable
+	public class Slider : UIBehaviour
 	{
 		public class SliderEvent : UnityEvent<float> { }
 
@@ -142,14 +116,9 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class LayoutGroup : UIBehaviour { }
-
-	public class GridLayoutGroup : LayoutGroup
+	public class GridLayoutGroup : UIBehaviour
 	{
-		public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
-		public Constraint constraint = Constraint.FixedColumnCount;
 		public int constraintCount = 2;
-		public Vector2 cellSize = new Vector2(100, 100);
 	}
 }
 
