@@ -8,10 +8,6 @@ namespace Tests
 	{
 		static void TwoParts() { Place(4, 28, 250, 240); Place(0, 8, 450, 240); }
 
-		static string Drag(int x1, int y1, int x2, int y2) { return Wire($"{x1}", $"{y1}", $"{x2}", $"{y2}"); }
-
-		static void Tap(int x, int y) { Run($"move {x} {y}", $"press {x} {y}", $"release {x} {y}", "wait 15"); }
-
 		static void DoubleTap(int x, int y) { Run($"move {x} {y}", $"press {x} {y}", $"release {x} {y}", $"press {x} {y}", $"release {x} {y}", "wait 15"); }
 
 		static void Undo() { Run("call ActionSequence Undo", "wait 3"); }

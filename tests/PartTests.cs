@@ -12,10 +12,6 @@ namespace Tests
 
 		static string Lit(string l) => string.Concat(Regex.Matches(l, "#(FF0000|404040)").Select(m => m.Groups[1].Value[0] == 'F' ? "1" : "0"));
 
-		static void Tap(string p) { Run("move " + p, "press " + p, "release " + p, "wait 15"); }
-
-		static void W(string a, string b) { var p = a.Split(' '); var q = b.Split(' '); Wire(p[0], p[1], q[0], q[1]); }
-
 		[Fact]
 		public void EveryEntryPlacesItsPart()
 		{
@@ -43,9 +39,9 @@ namespace Tests
 			Wire(Pin(Part("Device_Switch"), 0), Pin(and, 1));
 			Wire(Pin(and, 2), Pin(Part("Device_LED"), 0));
 			Assert.Contains("#404040", Part("Device_LED"));
-			Tap("250 180");
+			Tap(250, 180);
 			Assert.Contains("#FF0000", Part("Device_LED"));
-			Tap("250 180");
+			Tap(250, 180);
 			Assert.Contains("#404040", Part("Device_LED"));
 		}
 
@@ -62,7 +58,7 @@ namespace Tests
 			Wire(Pin(Part("Device_Clock"), 0), Pin(t, 2));
 			Wire(Pin(t, 4), Pin(p, 0));
 			Wire(Pin(t, 5), Pin(p, 7));
-			Tap("100 400");
+			Tap(100, 400);
 			Run("call Frequency_Picker SetFrequency 2", "wait 150");
 			Assert.Contains(" reserved 2 ", Part("Device_Clock"));
 			for (int i = 0; i < 2; i++)
@@ -86,16 +82,16 @@ namespace Tests
 			for (int i = 0; i < 3; i++)
 				Wire(Pin(Part("Device_Switch", i), 0), Pin(jk, new[] { 0, 1, 3 }[i]));
 			string Q() => St(Part("Device_FlipFlop_JK"))[5..];
-			void Clk() { Tap("100 240"); Tap("100 240"); }
-			Tap("100 400");
+			void Clk() { Tap(100, 240); Tap(100, 240); }
+			Tap(100, 400);
 			Assert.Equal("LH", Q());
 			Clk();
 			Assert.Equal("HL", Q());
-			Tap("100 400");
-			Tap("100 320");
+			Tap(100, 400);
+			Tap(100, 320);
 			Clk();
 			Assert.Equal("LH", Q());
-			Tap("100 400");
+			Tap(100, 400);
 			Clk();
 			Assert.Equal("HL", Q());
 			Clk();
@@ -112,30 +108,30 @@ namespace Tests
 			Place(2, 19, 250, 120);
 			Place(2, 19, 400, 120);
 			Place(2, 19, 300, 440);
-			W("268 324", "132 300");
-			W("268 276", "132 300");
-			W("268 308", "132 180");
-			W("268 292", "132 180");
-			W("518 300", "132 180");
-			W("292 258.4", "282 120");
-			W("542 258.4", "282 120");
-			W("308 258.4", "432 120");
-			W("558 258.4", "432 120");
-			W("300 341.6", "332 440");
-			W("550 341.6", "332 440");
+			Drag(268, 324, 132, 300);
+			Drag(268, 276, 132, 300);
+			Drag(268, 308, 132, 180);
+			Drag(268, 292, 132, 180);
+			Drag(518, 300, 132, 180);
+			Drag(292, 258.4, 282, 120);
+			Drag(542, 258.4, 282, 120);
+			Drag(308, 258.4, 432, 120);
+			Drag(558, 258.4, 432, 120);
+			Drag(300, 341.6, 332, 440);
+			Drag(550, 341.6, 332, 440);
 			void Is(char y, string q)
 			{
 				Assert.Equal(y, St(Part("Device_MUX"))[7]);
 				Assert.Equal(q, St(Part("Device_DEMUX"))[4..]);
 			}
 			Is('L', "HLLL");
-			Tap("250 120");
+			Tap(250, 120);
 			Is('H', "LHLL");
-			Tap("400 120");
+			Tap(400, 120);
 			Is('L', "LLLH");
-			Tap("250 120");
+			Tap(250, 120);
 			Is('H', "LLHL");
-			Tap("300 440");
+			Tap(300, 440);
 			Is('L', "LLLL");
 		}
 
@@ -148,13 +144,13 @@ namespace Tests
 			Place(3, 25, 250, 300);
 			Place(3, 24, 450, 380);
 			Place(2, 21, 450, 180);
-			W("132 400", "218 316");
-			W("132 300", "218 300");
-			W("132 200", "218 284");
+			Drag(132, 400, 218, 316);
+			Drag(132, 300, 218, 300);
+			Drag(132, 200, 218, 284);
 			for (int i = 0; i < 4; i++)
 			{
-				W("282 " + (324 - 16 * i), "418 " + (404 - 16 * i));
-				W("418 " + (199.2 - 12.8 * i), "282 " + (324 - 16 * i));
+				Drag(282, 324 - 16 * i, 418, 404 - 16 * i);
+				Drag(418, 199.2 - 12.8 * i, 282, 324 - 16 * i);
 			}
 			void Is(string q, string seg)
 			{
@@ -162,19 +158,19 @@ namespace Tests
 				Assert.Equal(seg, string.Concat(St(Part("Device_Chip_7447"))[4..].Select(c => c == 'L' ? '1' : '0')));
 				Assert.Equal(seg, Lit(Part("Device_SevenSegment")));
 			}
-			void Clk() { Tap("100 400"); Tap("100 400"); }
+			void Clk() { Tap(100, 400); Tap(100, 400); }
 			Is("LLLL", "1111110");
 			Clk();
 			Is("HLLL", "0110000");
-			Tap("100 200");
+			Tap(100, 200);
 			Is("HLLH", "1111011");
-			Tap("100 200");
+			Tap(100, 200);
 			Clk();
 			Is("LLLL", "1111110");
 			Clk();
 			Clk();
 			Assert.Equal("LHLL", St(Part("Device_Chip_7490"))[3..]);
-			Tap("100 300");
+			Tap(100, 300);
 			Assert.Equal("LLLL", St(Part("Device_Chip_7490"))[3..]);
 		}
 
@@ -182,7 +178,7 @@ namespace Tests
 		public void LedTapOpensColourPickerAndUndoRestores()
 		{
 			Place(2, 20, 400, 240);
-			Tap("400 240");
+			Tap(400, 240);
 			Assert.NotNull(Object.FindObjectOfType<Color_Picker>());
 			Run("call ColorPickerColor#1 OnPointerClick");
 			Assert.Contains(" reserved #00FF00 ", Part("Device_LED"));
@@ -195,14 +191,14 @@ namespace Tests
 		{
 			Place(2, 22, 400, 240);
 			Place(2, 19, 200, 240);
-			W("232 240", "368 240");
-			Tap("400 240");
+			Drag(232, 240, 368, 240);
+			Tap(400, 240);
 			Run("set AnalogFrequencyPicker FrequencySlider 880");
-			Tap("200 240");
+			Tap(200, 240);
 			var a = Object.FindObjectOfType<AudioSource>();
 			Assert.True(a.isPlaying);
 			Assert.Equal("Tone880Hz", a.clip.name);
-			Tap("200 240");
+			Tap(200, 240);
 			Assert.False(a.isPlaying);
 		}
 
@@ -212,9 +208,9 @@ namespace Tests
 			Place(2, 20, 200, 300);
 			Place(4, 26, 400, 300);
 			Place(4, 29, 600, 300);
-			Tap("200 300");
+			Tap(200, 300);
 			Run("call ColorPickerColor#2 OnPointerClick");
-			Tap("400 300");
+			Tap(400, 300);
 			Run("call Frequency_Picker SetFrequency 5", "call Device_Note set_ReservedField some: text", "call DocumentStorage Show",
 				"set DocumentStorage InputName c", "call DocumentStorage Save", "call ActionSequence ResetSimulator", "call DocumentStorage Show", "call DocumentListItem OnPointerClick", "call ConfirmDialog Confirm", "wait 5");
 			Assert.Contains(" reserved #0000FF ", Part("Device_LED"));

@@ -46,15 +46,23 @@ namespace Tests
 			return (m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Value, m.Groups[4].Value);
 		}
 
-		/// <summary>Drags a wire from one screen point to another.</summary>
-		protected static string Wire(string x1, string y1, string x2, string y2)
+		/// <summary>Drags the pointer from one screen point to another: a wire from a pin, a move, or a pan.</summary>
+		protected static string Drag(object x1, object y1, object x2, object y2)
 		{
-			return Run($"move {x1} {y1}", $"press {x1} {y1}", $"move {x2} {y2}", $"release {x2} {y2}", "wait 15");
+			return Run(FormattableString.Invariant($"move {x1} {y1}"), FormattableString.Invariant($"press {x1} {y1}"),
+				FormattableString.Invariant($"move {x2} {y2}"), FormattableString.Invariant($"release {x2} {y2}"), "wait 15");
 		}
 
 		protected static string Wire((string id, string state, string x, string y) from, (string id, string state, string x, string y) to)
 		{
-			return Wire(from.x, from.y, to.x, to.y);
+			return Drag(from.x, from.y, to.x, to.y);
+		}
+
+		/// <summary>A press and release without a drag at the screen point.</summary>
+		protected static void Tap(object x, object y)
+		{
+			var p = FormattableString.Invariant($"{x} {y}");
+			Run("move " + p, "press " + p, "release " + p, "wait 15");
 		}
 	}
 }
