@@ -138,13 +138,12 @@ namespace UnityEngine
 			if (!b._awoken)
 			{
 				b._awoken = true;
-				if (b is MonoBehaviour) Send(b, "Awake");
+				Send(b, "Awake");
 			}
 			if (b.enabled && !b._onEnableCalled && !b._destroyed && c.gameObject.activeInHierarchy)
 			{
 				b._onEnableCalled = true;
-				if (b is MonoBehaviour) Send(b, "OnEnable");
-				else b.EngineEnable();
+				Send(b, "OnEnable");
 			}
 		}
 
@@ -152,8 +151,7 @@ namespace UnityEngine
 		{
 			if (!b._onEnableCalled) return;
 			b._onEnableCalled = false;
-			if (b is MonoBehaviour) Send(b, "OnDisable");
-			else b.EngineDisable();
+			Send(b, "OnDisable");
 		}
 
 		internal static void Deactivate(GameObject g)

@@ -176,8 +176,6 @@ namespace UnityEngine
 				else EngineHost.Disable(this);
 			}
 		}
-		internal virtual void EngineEnable() { }
-		internal virtual void EngineDisable() { }
 		public bool isActiveAndEnabled { get { return m_Enabled && !_destroyed && _go.activeInHierarchy; } }
 	}
 
