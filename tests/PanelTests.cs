@@ -139,8 +139,10 @@ namespace Tests
 		{
 			var file = Path.GetTempFileName();
 			Run("call SaveToPng GetPicture", "png SaveToPng Screenshot " + file);
-			var img = ImageResult.FromMemory(File.ReadAllBytes(file), ColorComponents.RedGreenBlue);
+			var bytes = File.ReadAllBytes(file);
 			File.Delete(file);
+			var img = ImageResult.FromMemory(bytes, ColorComponents.RedGreenBlue);
+			Assert.True(ImageResult.FromMemory(bytes, ColorComponents.RedGreenBlueAlpha).Data.Where((b, i) => i % 4 == 3).All(a => a == 255));
 			Assert.Equal((800, 480), (img.Width, img.Height));
 			var bg = Camera.main.backgroundColor;
 			var want = new[] { bg.r, bg.g, bg.b }.Select(f => f * 255).ToArray();

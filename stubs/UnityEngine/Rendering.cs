@@ -104,9 +104,10 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		Color[] _pixels;
+		readonly bool _opaque;
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain) { Resize(width, height); }
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain) { _opaque = format == TextureFormat.RGB24; Resize(width, height); }
 
 		void Resize(int w, int h)
 		{
@@ -121,7 +122,7 @@ namespace UnityEngine
 			y = Mathf.Clamp(y, 0, height - 1);
 			return _pixels[y * width + x];
 		}
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) _pixels[y * width + x] = c; }
+		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) _pixels[y * width + x] = _opaque ? new Color(c.r, c.g, c.b) : c; }
 		public void Apply() { }
 
 		public void ReadPixels(Rect source, int destX, int destY)
