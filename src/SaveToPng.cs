@@ -17,6 +17,12 @@ public class SaveToPng : UI_View
 		// target is released.
 		var mTargetTexture = new RenderTexture(Screen.width, Screen.height, 24);
 		Camera.main.targetTexture = mTargetTexture;
+		// The last capture's texture and sprite are released before a new one replaces them.
+		if (_screenShot != null)
+		{
+			Destroy(Screenshot.sprite);
+			Destroy(_screenShot);
+		}
 		_screenShot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
 		Camera.main.Render();
 		RenderTexture.active = mTargetTexture;

@@ -127,6 +127,14 @@ namespace Tests
 			Assert.Equal(("450.00", "272.00", "HIGH"), (Pin(not, 0).x, Pin(not, 0).y, Pin(not, 0).state));
 			Assert.Equal(("450.00", "208.00", "LOW"), (Pin(not, 1).x, Pin(not, 1).y, Pin(not, 1).state));
 			Assert.Contains(" angle 0 ", Part("Device_Logic_1"));
+			Run("call Device_Gate_Not Rotate true", "wait 3");
+			var back = Part("Device_Gate_Not");
+			Assert.Contains(" angle 0 ", back);
+			Assert.Equal(("418.00", "240.00", "HIGH"), (Pin(back, 0).x, Pin(back, 0).y, Pin(back, 0).state));
+			Run("call Device_Gate_Not Rotate true", "wait 3");
+			Assert.Contains(" angle 270 ", Part("Device_Gate_Not"));
+			Run("call Main RotateObject", "call Main RotateObject", "wait 3");
+			Assert.Equal(not, Part("Device_Gate_Not"));
 			var before = Circuit();
 			Run("call Main RemoveObject", "wait 3");
 			Assert.Equal(new[] { "part Device_Logic_1 " }, Lines("p").Select(l => l.Substring(0, 20)));
@@ -157,6 +165,36 @@ namespace Tests
 				"call DocumentStorage Show", "call DocumentListItem#0 OnPointerClick", "call ConfirmDialog Confirm", "wait 5");
 			Assert.Equal(before, Circuit());
 			Assert.Contains("undo hidden", Run("show"));
+		}
+
+		[Fact]
+		public void MovingTouchHoldsFocusAsTheMouseDoes()
+		{
+			Place(0, 8, 450, 240);
+			UnityEngine.Application.platform = UnityEngine.RuntimePlatform.Android;
+			try
+			{
+				void Touch(UnityEngine.TouchPhase phase, int x, int y)
+				{
+					UnityEngine.Input.SetTouches(new UnityEngine.Touch { position = new UnityEngine.Vector2(x, y), phase = phase });
+					Run($"move {x} {y}");
+				}
+				// A tap on empty canvas, then at once a wire dragged from the NOT's input and dropped
+				// there: the finger held the pin, so the second release makes no free pin.
+				Touch(UnityEngine.TouchPhase.Began, 600, 100);
+				Touch(UnityEngine.TouchPhase.Ended, 600, 100);
+				Touch(UnityEngine.TouchPhase.Began, 418, 240);
+				Touch(UnityEngine.TouchPhase.Moved, 600, 100);
+				Touch(UnityEngine.TouchPhase.Ended, 600, 100);
+				UnityEngine.Input.SetTouches();
+				Assert.Empty(Lines("pin "));
+				Assert.Empty(Lines("wire"));
+			}
+			finally
+			{
+				UnityEngine.Input.SetTouches();
+				UnityEngine.Application.platform = UnityEngine.RuntimePlatform.LinuxPlayer;
+			}
 		}
 
 		[Fact]

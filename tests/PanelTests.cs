@@ -114,31 +114,38 @@ namespace Tests
 			Save("s");
 			var o = Run("call SWDEditorView NewDocument", "call SWDocumentEditor InsertText", "call SWD_UI_TextElement#0 OnPointerClick",
 				"call SWDocumentEditor EditActiveText", "set SWD_TextEditor Input Title", "call SWD_TextEditor Apply",
-				"set SWDocumentEditor UrlInput file://" + file, "call SWDocumentEditor InsertImage",
 				"call SWDocumentEditor InsertScheme", "call DocumentListItem#0 OnPointerClick", "call ConfirmDialog Confirm",
-				"call SWDocumentEditor InsertText", "call SWD_UI_TextElement#1 OnPointerClick", "call SWDocumentEditor EditActiveText",
+				"set SWDocumentEditor UrlInput file://" + file + ".none", "call SWDocumentEditor InsertImage",
+				"set SWDocumentEditor UrlInput file://" + file, "call SWDocumentEditor InsertImage", "call SWDocumentEditor InsertText", "call SWD_UI_TextElement#1 OnPointerClick", "call SWDocumentEditor EditActiveText",
 				"set SWD_TextEditor Input a bb\\nccc d", "call SWD_TextEditor Apply", "call SWDocumentEditor ConvertToTable",
 				"call SWDocumentEditor Save", "show");
 			File.Delete(file);
 			Assert.Contains(@"text Text: a   | bb\n----+---\nccc | d", o);
 			Assert.Contains("field Code: {", o);
 
-			Run("call SWDEditorView EditCode");
-			var doc = SWDocumentEditor.Instance;
-			Assert.Equal("Title", doc.TitlePlaceholder.GetComponentInChildren<SWD_UI_TextElement>().Text);
-			var els = doc.GetComponentsInChildren<SWD_ElementBase>();
-			Assert.Equal(new[] { "SWD_UI_ImageElement", "SWD_UI_SchemeElement", "SWD_UI_TextElement" }, els.Select(e => e.GetType().Name));
-			Assert.Equal(3, ((SWD_UI_ImageElement)els[0]).Picture.sprite.texture.height);
-			Assert.Contains("Gate_And", ((SWD_UI_SchemeElement)els[1]).Scheme);
-			Assert.Equal("Click to load scheme (s)", ((SWD_UI_TextElement)els[1]).Text);
-			Assert.Equal("a   | bb\n----+---\nccc | d", ((SWD_UI_TextElement)els[2]).Text);
+			// Loaded twice: the second time over the first load's elements, from its own save.
+			foreach (var first in new[] { true, false })
+			{
+				Run(first ? "wait 1" : "call SWDocumentEditor Save", "call SWDEditorView EditCode");
+				var doc = SWDocumentEditor.Instance;
+				Assert.Equal("Title", doc.TitlePlaceholder.GetComponentInChildren<SWD_UI_TextElement>().Text);
+				var els = doc.GetComponentsInChildren<SWD_ElementBase>();
+				Assert.Equal(new[] { "SWD_UI_SchemeElement", "SWD_UI_ImageElement", "SWD_UI_TextElement" }, els.Select(e => e.GetType().Name));
+				Assert.Contains("Gate_And", ((SWD_UI_SchemeElement)els[0]).Scheme);
+				Assert.Equal("Click to load scheme (s)", ((SWD_UI_TextElement)els[0]).Text);
+				Assert.Equal(3, ((SWD_UI_ImageElement)els[1]).Picture.sprite.texture.height);
+				Assert.Equal("a   | bb\n----+---\nccc | d", ((SWD_UI_TextElement)els[2]).Text);
+			}
 		}
 
 		[Fact]
 		public void ScreenshotHasTheWatermarkTopRight()
 		{
 			var file = Path.GetTempFileName();
+			Run("call SaveToPng GetPicture");
+			var last = All<SaveToPng>()[0].Screenshot.sprite;
 			Run("call SaveToPng GetPicture", "png SaveToPng Screenshot " + file);
+			Assert.True(last == null && last.texture == null);
 			var bytes = File.ReadAllBytes(file);
 			File.Delete(file);
 			var img = ImageResult.FromMemory(bytes, ColorComponents.RedGreenBlue);

@@ -35,10 +35,10 @@ namespace VelsaVio
         public virtual void Rotate(bool reverse = false)
         {
             int rot = reverse ? -90 : 90;
-            // Going forward this cycles 0, 90, 180, 270, then back to 0 rather than 360, so the
-            // stored angle stays one Shape_Rect handles.
-            RenderAngle = RenderAngle < 270 ? RenderAngle + rot : 0;
-            transform.Rotate(-transform.forward, 90f);
+            // The stored angle cycles 0, 90, 180, 270 in either direction, never 360 or below 0,
+            // so it stays one Shape_Rect handles, and the transform turns the same way.
+            RenderAngle = (RenderAngle + rot + 360) % 360;
+            transform.Rotate(-transform.forward, rot);
         }
 
         protected override void OnInit()

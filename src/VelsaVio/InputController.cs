@@ -43,7 +43,7 @@ namespace VelsaVio
 		{
 			if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
 			{
-				if (Input.touchCount == 1 && Input.GetTouch(0).phase == TouchPhase.Stationary)
+				if (Input.touchCount == 1 && (Input.GetTouch(0).phase == TouchPhase.Stationary || Input.GetTouch(0).phase == TouchPhase.Moved))
 					return true;
 			}
 			else

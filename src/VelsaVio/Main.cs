@@ -22,7 +22,7 @@ namespace VelsaVio
 		{
 			Instance = this;
 
-			// The static event handlers are removed in OnDestroy, but Camera.onPostRender is not.
+			// The static event handlers, Camera.onPostRender among them, are removed in OnDestroy.
 			Camera.onPostRender += Render;
 			Entity_Pin.OnCreateConnection += OnCreateConnection;
 			Entity_Wire.DivideEvent += OnWireDivide;
@@ -32,6 +32,7 @@ namespace VelsaVio
 		{
 			Entity_Pin.OnCreateConnection -= OnCreateConnection;
 			Entity_Wire.DivideEvent -= OnWireDivide;
+			Camera.onPostRender -= Render;
 		}
 
 		private EntityBase Raycast()

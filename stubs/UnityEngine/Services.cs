@@ -8,7 +8,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Stationary, Ended }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{

@@ -203,9 +203,11 @@ namespace VelsaVio.SWD
 
 		public void Save()
 		{
-			// An element's saved index is its place in this hierarchy order. Load uses that index
-			// to rebuild the order.
-			List<SWD_ElementBase> elements = GetComponentsInChildren<SWD_ElementBase>().ToList();
+			// An element's saved index is its place in this hierarchy order, after the title that
+			// Load put under TitlePlaceholder. Load uses that index to rebuild the order. Images
+			// with no sprite are not saved, so they take no index either.
+			List<SWD_ElementBase> elements = TitlePlaceholder.GetComponentsInChildren<SWD_ElementBase>().Concat(GetComponentsInChildren<SWD_ElementBase>())
+				.Where(el => !(el is SWD_UI_ImageElement) || (el as SWD_UI_ImageElement).Picture.sprite != null).ToList();
 
 			List<SWDText> texts = new List<SWDText>();
 			List<SWDScheme> schemes = new List<SWDScheme>();
@@ -219,8 +221,6 @@ namespace VelsaVio.SWD
 				{
 					SWD_UI_ImageElement data = el as SWD_UI_ImageElement;
 
-					// Images with no sprite are not saved, which leaves a gap in the saved
-					// indices.
 					if(data.Picture.sprite != null)
 					{
 						SWDImage image = new SWDImage(elements.IndexOf(el), data.Picture.sprite.texture);
@@ -231,7 +231,10 @@ namespace VelsaVio.SWD
 				{
 					SWD_UI_SchemeElement data = el as SWD_UI_SchemeElement;
 
-					SWDScheme scheme = new SWDScheme(elements.IndexOf(el), data.Scheme, data.Text, data.Align);
+					// A loaded scheme shows its name inside Load's caption; the bare name is saved, so
+					// a reload does not wrap it again.
+					string name = data.Text.StartsWith("Click to load scheme (") && data.Text.EndsWith(")") ? data.Text.Substring(22, data.Text.Length - 23) : data.Text;
+					SWDScheme scheme = new SWDScheme(elements.IndexOf(el), data.Scheme, name, data.Align);
 					schemes.Add(scheme);
 				}
 				else if((el as SWD_UI_TextElement) != null)
@@ -251,10 +254,11 @@ namespace VelsaVio.SWD
 		public void Load(string swd = null)
 		{
 			// Index 0 is this object's own transform. It always exists, so RemoveAt(0) cannot fail
-			// even when the document is empty.
+			// even when the document is empty. Destroy waits for the end of the frame, so the old
+			// elements are hidden at once and take no part in the ordering below.
 			List<Transform> root = GetComponentsInChildren<Transform>().ToList();
 			root.RemoveAt(0);
-			root.ForEach(item => Destroy(item.gameObject));
+			root.ForEach(item => { item.gameObject.SetActive(false); Destroy(item.gameObject); });
 
 			root = null;
 
@@ -300,8 +304,9 @@ namespace VelsaVio.SWD
 
 				List<SWD_ElementBase> element_pool = GetComponentsInChildren<SWD_ElementBase>().ToList();
 
-				// set element sibling indexes right
-				foreach(SWD_ElementBase element in element_pool)
+				// set element sibling indexes right, in index order, so each element's predecessor
+				// is already in place
+				foreach(SWD_ElementBase element in element_pool.OrderBy(e => e.Index))
 				{
 					// Each element goes right after the element whose index is one lower. If there
 					// is none, it goes to the front. For example, indices 1, 2, 3 end up in that

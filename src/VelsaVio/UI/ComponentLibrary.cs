@@ -48,7 +48,7 @@ namespace VelsaVio.UI
 			//parent transform
 			gui.transform.SetParent(ComponentBox);
 			// Reparenting keeps world scale, so the scale is reset to one.
-			gui.transform.localScale = Vector2.one;
+			gui.transform.localScale = Vector3.one;
 
 			//typed object
 			ComponentLibraryHandle handle = gui.GetComponent<ComponentLibraryHandle>();
