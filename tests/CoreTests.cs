@@ -186,7 +186,6 @@ namespace Tests
 				Touch(UnityEngine.TouchPhase.Began, 418, 240);
 				Touch(UnityEngine.TouchPhase.Moved, 600, 100);
 				Touch(UnityEngine.TouchPhase.Ended, 600, 100);
-				UnityEngine.Input.SetTouches();
 				Assert.Empty(Lines("pin "));
 				Assert.Empty(Lines("wire"));
 			}
