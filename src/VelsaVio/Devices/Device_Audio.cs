@@ -12,7 +12,7 @@ namespace VelsaVio.Devices
         private const int DefaultHz = 440;
         private const int Rate = 44100;
 
-        private Divices_Main Pin_Input;
+        private DevicePin Pin_Input;
         private AudioSource _source;
         private int _clipHz;
         private Texture _tex;
@@ -28,7 +28,7 @@ namespace VelsaVio.Devices
             _source = gameObject.AddComponent<AudioSource>();
             _source.loop = true;
 
-            Pin_Input = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
+            Pin_Input = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
 
             // AnalogFrequencyPicker.Show casts the value to int, so it must never stay null.
             if (ReservedField == null)

@@ -14,8 +14,8 @@ namespace VelsaVio.Devices
         /// </summary>
         private static readonly int[] Digits = { 0x3F, 0x06, 0x5B, 0x4F, 0x66, 0x6D, 0x7D, 0x07, 0x7F, 0x6F };
 
-        private Divices_Main[] Pin_BCD = new Divices_Main[4];
-        private Divices_Main[] Pin_Segment = new Divices_Main[7];
+        private DevicePin[] Pin_BCD = new DevicePin[4];
+        private DevicePin[] Pin_Segment = new DevicePin[7];
 
         private Texture _tex;
 
@@ -30,11 +30,11 @@ namespace VelsaVio.Devices
 
             for (int i = 0; i < 4; i++)
             {
-                Pin_BCD[i] = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.15f - 0.1f * i));
+                Pin_BCD[i] = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.15f - 0.1f * i));
             }
             for (int i = 0; i < 7; i++)
             {
-                Pin_Segment[i] = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0.21f - 0.07f * i));
+                Pin_Segment[i] = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0.21f - 0.07f * i));
             }
         }
 
@@ -42,7 +42,7 @@ namespace VelsaVio.Devices
         /// The segments (bit 0 = a) lit for the BCD value on pins (first pin = low bit, only HIGH
         /// counts as 1), or -1 when every pin is UNDEFINED.
         /// </summary>
-        public static int Decode(Divices_Main[] pins)
+        public static int Decode(DevicePin[] pins)
         {
             int value = 0;
             bool undefined = true;

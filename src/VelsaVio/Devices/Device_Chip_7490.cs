@@ -9,10 +9,10 @@ namespace VelsaVio.Devices
     /// </summary>
     public class Device_Chip_7490 : ComponentBase
     {
-        private Divices_Main Pin_Clock;
-        private Divices_Main Pin_R0;
-        private Divices_Main Pin_R9;
-        private Divices_Main[] Pin_Q = new Divices_Main[4];
+        private DevicePin Pin_Clock;
+        private DevicePin Pin_R0;
+        private DevicePin Pin_R9;
+        private DevicePin[] Pin_Q = new DevicePin[4];
 
         private int _count;
         private bool _clockHigh;
@@ -27,12 +27,12 @@ namespace VelsaVio.Devices
 
             _tex = Resources.Load<Texture>("chip_7490");
 
-            Pin_Clock = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.1f));
-            Pin_R0 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
-            Pin_R9 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.1f));
+            Pin_Clock = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.1f));
+            Pin_R0 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
+            Pin_R9 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.1f));
             for (int i = 0; i < 4; i++)
             {
-                Pin_Q[i] = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0.15f - 0.1f * i));
+                Pin_Q[i] = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0.15f - 0.1f * i));
             }
         }
 

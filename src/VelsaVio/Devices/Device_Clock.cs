@@ -11,7 +11,7 @@ namespace VelsaVio.Devices
     {
         private const int DefaultHz = 1;
 
-        private Divices_Main Pin_Output;
+        private DevicePin Pin_Output;
         private Texture _tex;
 
         protected override void OnInit()
@@ -23,7 +23,7 @@ namespace VelsaVio.Devices
 
             _tex = Resources.Load<Texture>("device_clock_icon");
 
-            Pin_Output = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0f));
+            Pin_Output = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0f));
 
             // Through the setter, so saving and the picker see the default.
             if (ReservedField == null)

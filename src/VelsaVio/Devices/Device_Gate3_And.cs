@@ -9,10 +9,10 @@ namespace VelsaVio.Devices
     public class Device_Gate3_And : ComponentBase
     {
 
-        public Divices_Main Pin_Input1;
-        public Divices_Main Pin_Input2;
-        public Divices_Main Pin_Input3;
-        public Divices_Main Pin_Output;
+        public DevicePin Pin_Input1;
+        public DevicePin Pin_Input2;
+        public DevicePin Pin_Input3;
+        public DevicePin Pin_Output;
 
         private Texture _tex;
 
@@ -29,10 +29,10 @@ namespace VelsaVio.Devices
 
             // Inputs sit on the left edge, 0.065 apart vertically. The output is centered on the
             // right edge.
-            Pin_Input1 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.065f));
-            Pin_Input2 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
-            Pin_Input3 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.065f));
-            Pin_Output = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
+            Pin_Input1 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.065f));
+            Pin_Input2 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
+            Pin_Input3 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.065f));
+            Pin_Output = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
         }
 
         /// <summary>

@@ -7,10 +7,10 @@ namespace VelsaVio.Devices
     /// </summary>
     public class Device_Gate3_Nor : ComponentBase
     {
-        private Divices_Main Pin_Input1;
-        private Divices_Main Pin_Input2;
-        private Divices_Main Pin_Input3;
-        private Divices_Main Pin_Output;
+        private DevicePin Pin_Input1;
+        private DevicePin Pin_Input2;
+        private DevicePin Pin_Input3;
+        private DevicePin Pin_Output;
 
         private Texture _tex;
 
@@ -26,10 +26,10 @@ namespace VelsaVio.Devices
 
             // Three inputs, 0.07 apart, sit on the left edge, and the output sits on the right
             // edge.
-            Pin_Input1 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.07f));
-            Pin_Input2 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
-            Pin_Input3 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.07f));
-            Pin_Output = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
+            Pin_Input1 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.07f));
+            Pin_Input2 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
+            Pin_Input3 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.07f));
+            Pin_Output = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
         }
 
         /// <summary>

@@ -7,10 +7,10 @@ namespace VelsaVio.Devices
     /// </summary>
     public class Device_Gate3_Or : ComponentBase
     {
-        private Divices_Main Pin_Input1;
-        private Divices_Main Pin_Input2;
-        private Divices_Main Pin_Input3;
-        private Divices_Main Pin_Output;
+        private DevicePin Pin_Input1;
+        private DevicePin Pin_Input2;
+        private DevicePin Pin_Input3;
+        private DevicePin Pin_Output;
 
         private Texture _tex;
 
@@ -25,10 +25,10 @@ namespace VelsaVio.Devices
             _tex = Resources.Load<Texture>("gate3_or");
 
             // Inputs are stacked 0.07 apart on the left, and the output is on the right.
-            Pin_Input1 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.07f));
-            Pin_Input2 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
-            Pin_Input3 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.07f));
-            Pin_Output = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
+            Pin_Input1 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.07f));
+            Pin_Input2 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
+            Pin_Input3 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.07f));
+            Pin_Output = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
         }
 
         /// <summary>

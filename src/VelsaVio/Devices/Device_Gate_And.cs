@@ -8,9 +8,9 @@ namespace VelsaVio.Devices
     public class Device_Gate_And : ComponentBase
     {
 
-        public Divices_Main Pin_Input1;
-        public Divices_Main Pin_Input2;
-        public Divices_Main Pin_Output;
+        public DevicePin Pin_Input1;
+        public DevicePin Pin_Input2;
+        public DevicePin Pin_Output;
 
         private Texture _tex;
 
@@ -25,9 +25,9 @@ namespace VelsaVio.Devices
             _tex = Resources.Load<Texture>("gate_and");
 
             // The inputs sit 0.045 above and below the center on the left edge.
-            Pin_Input1 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.045f));
-            Pin_Input2 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.045f));
-            Pin_Output = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
+            Pin_Input1 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.045f));
+            Pin_Input2 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.045f));
+            Pin_Output = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
         }
 
         protected override void Calculate()

@@ -7,8 +7,8 @@ namespace VelsaVio.Devices
     /// </summary>
     public class Device_Gate_Not : ComponentBase
     {
-        private Divices_Main Pin_Input;
-        private Divices_Main Pin_Output;
+        private DevicePin Pin_Input;
+        private DevicePin Pin_Output;
 
         private Texture _tex;
 
@@ -22,8 +22,8 @@ namespace VelsaVio.Devices
             // The texture is loaded by name from Resources. A missing asset gives null.
             _tex = Resources.Load<Texture>("gate_not");
 
-            Pin_Input = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0));
-            Pin_Output = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
+            Pin_Input = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0));
+            Pin_Output = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
         }
         /// <summary>
         /// An input that is neither LOW nor HIGH, and does not pass CheckLogic, leaves the output

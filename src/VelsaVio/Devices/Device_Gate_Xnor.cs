@@ -7,9 +7,9 @@ namespace VelsaVio.Devices
     /// </summary>
     public class Device_Gate_Xnor : ComponentBase
     {
-        private Divices_Main Pin_Input1;
-        private Divices_Main Pin_Input2;
-        private Divices_Main Pin_Output;
+        private DevicePin Pin_Input1;
+        private DevicePin Pin_Input2;
+        private DevicePin Pin_Output;
 
         private Texture _tex;
 
@@ -23,9 +23,9 @@ namespace VelsaVio.Devices
             // The texture is loaded by name from Resources. A missing asset gives null.
             _tex = Resources.Load<Texture>("gate_xnor");
 
-            Pin_Input1 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.05f));
-            Pin_Input2 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.05f));
-            Pin_Output = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
+            Pin_Input1 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.05f));
+            Pin_Input2 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.05f));
+            Pin_Output = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
         }
 
         /// <summary>

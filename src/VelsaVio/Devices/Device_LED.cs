@@ -12,7 +12,7 @@ namespace VelsaVio.Devices
         public static readonly Color DefaultColor = new Color(1f, 0f, 0f, 1f);
         public static readonly Color OffColor = new Color(.25f, .25f, .25f, 1f);
 
-        private Divices_Main Pin_Input;
+        private DevicePin Pin_Input;
         private SpriteRenderer _light;
         private Texture _tex;
 
@@ -26,7 +26,7 @@ namespace VelsaVio.Devices
             _tex = Resources.Load<Texture>("icon_led");
             _light = AddLight(transform, "Light", Vector2.zero, new Vector2(.16f, .16f));
 
-            Pin_Input = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
+            Pin_Input = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
 
             if (ReservedField == null)
                 ReservedField = DefaultColor;

@@ -8,10 +8,10 @@ namespace VelsaVio.Devices
     /// </summary>
     public class Device_Latch_SR : ComponentBase
     {
-        private Divices_Main Pin_S;
-        private Divices_Main Pin_R;
-        private Divices_Main Pin_Q;
-        private Divices_Main Pin_notQ;
+        private DevicePin Pin_S;
+        private DevicePin Pin_R;
+        private DevicePin Pin_Q;
+        private DevicePin Pin_notQ;
 
         private bool _q;
         private Texture _tex;
@@ -25,10 +25,10 @@ namespace VelsaVio.Devices
 
             _tex = Resources.Load<Texture>("latch_sr");
 
-            Pin_S = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.08f));
-            Pin_R = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.08f));
-            Pin_Q = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0.08f));
-            Pin_notQ = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, -0.08f));
+            Pin_S = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.08f));
+            Pin_R = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, -0.08f));
+            Pin_Q = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0.08f));
+            Pin_notQ = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, -0.08f));
         }
 
         protected override void Calculate()

@@ -7,7 +7,7 @@ namespace VelsaVio.Devices
     /// </summary>
     public class Device_Logic_0 : ComponentBase
     {
-        private Divices_Main Pin_Output;
+        private DevicePin Pin_Output;
         private Texture _tex;
 
         protected virtual int Level
@@ -24,7 +24,7 @@ namespace VelsaVio.Devices
 
             _tex = Resources.Load<Texture>("logic_" + Level);
 
-            Pin_Output = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0f));
+            Pin_Output = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0f));
         }
 
         protected override void Calculate()

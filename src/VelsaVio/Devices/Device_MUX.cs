@@ -8,11 +8,11 @@ namespace VelsaVio.Devices
     /// </summary>
     public class Device_MUX : ComponentBase
     {
-        private Divices_Main[] Pin_D = new Divices_Main[4];
-        private Divices_Main Pin_A0;
-        private Divices_Main Pin_A1;
-        private Divices_Main Pin_E;
-        private Divices_Main Pin_Y;
+        private DevicePin[] Pin_D = new DevicePin[4];
+        private DevicePin Pin_A0;
+        private DevicePin Pin_A1;
+        private DevicePin Pin_E;
+        private DevicePin Pin_Y;
 
         private Texture _tex;
 
@@ -28,12 +28,12 @@ namespace VelsaVio.Devices
             // Data on the left edge, address below, enable above, output on the right.
             for (int i = 0; i < 4; i++)
             {
-                Pin_D[i] = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.15f - 0.1f * i));
+                Pin_D[i] = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.15f - 0.1f * i));
             }
-            Pin_A0 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.05f, -0.26f));
-            Pin_A1 = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(0.05f, -0.26f));
-            Pin_E = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(0f, 0.26f));
-            Pin_Y = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0f));
+            Pin_A0 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.05f, -0.26f));
+            Pin_A1 = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(0.05f, -0.26f));
+            Pin_E = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(0f, 0.26f));
+            Pin_Y = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0f));
         }
 
         protected override void Calculate()

@@ -20,7 +20,7 @@ namespace VelsaVio.Devices
             new Vector2(-0.04f, -0.07f), new Vector2(-0.04f, 0.07f), new Vector2(0.03f, 0f)
         };
 
-        private Divices_Main[] Pin_BCD = new Divices_Main[4];
+        private DevicePin[] Pin_BCD = new DevicePin[4];
         private SpriteRenderer[] _segments = new SpriteRenderer[7];
 
         private Texture _tex;
@@ -41,7 +41,7 @@ namespace VelsaVio.Devices
             }
             for (int i = 0; i < 4; i++)
             {
-                Pin_BCD[i] = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.12f - 0.08f * i));
+                Pin_BCD[i] = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0.12f - 0.08f * i));
             }
         }
 

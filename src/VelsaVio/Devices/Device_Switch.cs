@@ -10,7 +10,7 @@ namespace VelsaVio.Devices
     {
         protected bool _on;
 
-        private Divices_Main Pin_Output;
+        private DevicePin Pin_Output;
         private TextMesh _label;
         private Texture _texOn;
         private Texture _texOff;
@@ -34,7 +34,7 @@ namespace VelsaVio.Devices
             _texOff = Resources.Load<Texture>(Picture + "_off");
             _label = gameObject.AddComponent<TextMesh>();
 
-            Pin_Output = new Divices_Main(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0f));
+            Pin_Output = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0f));
         }
 
         protected override void OnClick()

@@ -8,7 +8,7 @@ namespace VelsaVio.Devices
     /// </summary>
     public class Device_Vibr : ComponentBase
     {
-        private Divices_Main Pin_Input;
+        private DevicePin Pin_Input;
         private float _next;
         private Texture _tex;
 
@@ -21,7 +21,7 @@ namespace VelsaVio.Devices
 
             _tex = Resources.Load<Texture>("vibr_indication");
 
-            Pin_Input = new Divices_Main(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
+            Pin_Input = new DevicePin(this, LogicDeviceType.INPUT, new Vector2(-0.2f, 0f));
         }
 
         protected override void Calculate()

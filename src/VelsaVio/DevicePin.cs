@@ -5,11 +5,11 @@ namespace VelsaVio
 	/// <summary>
 	/// Makes a fixed pin of the given type as a child of a part, at a local position.
 	/// </summary>
-	public class Divices_Main
+	public class DevicePin
 	{
 		public Entity_FixedPin Pin { get; private set; }
 
-		public Divices_Main(ComponentBase owner, LogicDeviceType type, Vector2 localPosition)
+		public DevicePin(ComponentBase owner, LogicDeviceType type, Vector2 localPosition)
 		{
 			var obj = new GameObject("Pin_" + type);
 			obj.transform.SetParent(owner.transform, false);
