@@ -23,7 +23,7 @@ namespace VelsaVio
                 // setter, which in turn records the value it replaces for redo.
                 ActionSequence.Instance.AddUndo(new Action_ChangeReserved(Identifier, _reserved));
                 _reserved = value;
-                OnSetResreved();
+                OnSetReserved();
             }
         }
 
@@ -84,7 +84,7 @@ namespace VelsaVio
             return false;
         }
 
-        protected virtual void OnSetResreved() { }
+        protected virtual void OnSetReserved() { }
         protected virtual void Calculate() { }
     }
 }

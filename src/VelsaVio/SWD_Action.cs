@@ -105,7 +105,7 @@ namespace VelsaVio
                         value = new Color(float.Parse(comps[0]), float.Parse(comps[1]), float.Parse(comps[2]));
                         break;
                 }
-                // Goes through the setter, so OnSetResreved runs and an undo entry is recorded.
+                // Goes through the setter, so OnSetReserved runs and an undo entry is recorded.
                 Comp.ReservedField = value;
             }
         }

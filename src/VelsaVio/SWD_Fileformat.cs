@@ -51,7 +51,7 @@ namespace VelsaVio
             byte[] bin = tex.EncodeToPNG();
             D = System.Convert.ToBase64String(bin);
         }
-        public Texture2D RetriveTexture()
+        public Texture2D RetrieveTexture()
         {
             byte[] bin = System.Convert.FromBase64String(D);
             // LoadImage resizes the texture to the PNG's own size, so W and H only set the initial

@@ -25,7 +25,7 @@ namespace VelsaVio.Devices
                 ReservedField = DefaultText;
         }
 
-        protected override void OnSetResreved()
+        protected override void OnSetReserved()
         {
             // A load may pass null, which shows the default.
             string text = ReservedField as string;

@@ -286,7 +286,7 @@ namespace VelsaVio.SWD
 					SWD_UI_ImageElement element = Instantiate(ImageElementPrefab);
 					element.transform.SetParent(transform);
 					element.transform.localScale = Vector3.one;
-					element.SetImage(image.RetriveTexture());
+					element.SetImage(image.RetrieveTexture());
 					element.Index = image.I;
 				}
 
