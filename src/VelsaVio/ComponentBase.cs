@@ -74,7 +74,7 @@ namespace VelsaVio
             base.UpdateObject();
         }
 
-        public static bool CheckLogic(LogicDevice device)
+        public static bool IsUndefined(LogicDevice device)
         {
             // True only when the device's state is UNDEFINED.
             if (device.State == SignalValue.UNDEFINED)

@@ -48,7 +48,7 @@ namespace VelsaVio.Devices
             bool undefined = true;
             for (int i = 0; i < pins.Length; i++)
             {
-                undefined &= CheckLogic(pins[i].Pin.Logic);
+                undefined &= IsUndefined(pins[i].Pin.Logic);
                 if (pins[i].Pin.Logic.State == SignalValue.HIGH)
                     value |= 1 << i;
             }

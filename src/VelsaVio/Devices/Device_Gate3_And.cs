@@ -49,11 +49,11 @@ namespace VelsaVio.Devices
 
         protected override void Calculate()
         {
-            // The output goes UNDEFINED only when CheckLogic holds for all three inputs. Otherwise
+            // The output goes UNDEFINED only when all three inputs are UNDEFINED. Otherwise
             // the normal truth table applies.
-            if (CheckLogic(Pin_Input1.Pin.Logic) &&
-                CheckLogic(Pin_Input2.Pin.Logic) &&
-                CheckLogic(Pin_Input3.Pin.Logic))
+            if (IsUndefined(Pin_Input1.Pin.Logic) &&
+                IsUndefined(Pin_Input2.Pin.Logic) &&
+                IsUndefined(Pin_Input3.Pin.Logic))
             {
                 Pin_Output.Pin.Logic.State = SignalValue.UNDEFINED;
                 return;

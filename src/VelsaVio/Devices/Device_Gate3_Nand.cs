@@ -47,10 +47,10 @@ namespace VelsaVio.Devices
 
         protected override void Calculate()
         {
-            // UNDEFINED is output only when CheckLogic is true for every input.
-            if (CheckLogic(Pin_Input1.Pin.Logic) &&
-                CheckLogic(Pin_Input2.Pin.Logic) &&
-                CheckLogic(Pin_Input3.Pin.Logic))
+            // UNDEFINED is output only when every input is UNDEFINED.
+            if (IsUndefined(Pin_Input1.Pin.Logic) &&
+                IsUndefined(Pin_Input2.Pin.Logic) &&
+                IsUndefined(Pin_Input3.Pin.Logic))
             {
                 Pin_Output.Pin.Logic.State = SignalValue.UNDEFINED;
                 return;

@@ -44,10 +44,10 @@ namespace VelsaVio.Devices
 
         protected override void Calculate()
         {
-            // The output goes UNDEFINED only if CheckLogic is true for all three inputs.
-            if (CheckLogic(Pin_Input1.Pin.Logic) &&
-                CheckLogic(Pin_Input2.Pin.Logic) &&
-                CheckLogic(Pin_Input3.Pin.Logic))
+            // The output goes UNDEFINED only if all three inputs are UNDEFINED.
+            if (IsUndefined(Pin_Input1.Pin.Logic) &&
+                IsUndefined(Pin_Input2.Pin.Logic) &&
+                IsUndefined(Pin_Input3.Pin.Logic))
             {
                 Pin_Output.Pin.Logic.State = SignalValue.UNDEFINED;
                 return;

@@ -32,9 +32,9 @@ namespace VelsaVio.Devices
 
         protected override void Calculate()
         {
-            // UNDEFINED only when CheckLogic holds for both inputs. One such input alone still
+            // UNDEFINED only when both inputs are UNDEFINED. One such input alone still
             // runs the truth table.
-            if (CheckLogic(Pin_Input1.Pin.Logic) && CheckLogic(Pin_Input2.Pin.Logic))
+            if (IsUndefined(Pin_Input1.Pin.Logic) && IsUndefined(Pin_Input2.Pin.Logic))
             {
                 Pin_Output.Pin.Logic.State = SignalValue.UNDEFINED;
                 return;

@@ -26,14 +26,14 @@ namespace VelsaVio.Devices
             Pin_Output = new DevicePin(this, LogicDeviceType.OUTPUT, new Vector2(0.2f, 0));
         }
         /// <summary>
-        /// An input that is neither LOW nor HIGH, and does not pass CheckLogic, leaves the output
+        /// An input that is neither LOW nor HIGH, and is not UNDEFINED, leaves the output
         /// at its previous value.
         /// </summary>
         protected override void Calculate()
         {
-            // When CheckLogic holds for the input, the output is forced to UNDEFINED before
+            // When the input is UNDEFINED, the output is forced to UNDEFINED before
             // inversion is tried.
-            if (CheckLogic(Pin_Input.Pin.Logic))
+            if (IsUndefined(Pin_Input.Pin.Logic))
             {
                 Pin_Output.Pin.Logic.State = SignalValue.UNDEFINED;
                 return;

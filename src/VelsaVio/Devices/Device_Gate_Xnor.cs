@@ -41,8 +41,8 @@ namespace VelsaVio.Devices
 
         protected override void Calculate()
         {
-            // UNDEFINED only when CheckLogic is true for both inputs.
-            if (CheckLogic(Pin_Input1.Pin.Logic) && CheckLogic(Pin_Input2.Pin.Logic))
+            // UNDEFINED only when both inputs are UNDEFINED.
+            if (IsUndefined(Pin_Input1.Pin.Logic) && IsUndefined(Pin_Input2.Pin.Logic))
             {
                 Pin_Output.Pin.Logic.State = SignalValue.UNDEFINED;
                 return;
