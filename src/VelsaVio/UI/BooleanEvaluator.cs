@@ -113,7 +113,7 @@ namespace VelsaVio.UI
 		}
 
 		bool _error = false;
-		private bool? CanParseSingleToken(string expression)
+		private bool? Evaluate(string expression)
 		{
 			try
 			{
@@ -207,7 +207,7 @@ namespace VelsaVio.UI
 					headline.Add(v.ToString());
 
 				// A failed parse yields null, and a null bool? prints as an empty cell.
-				headline.Add(CanParseSingleToken(evalStr).ToString());
+				headline.Add(Evaluate(evalStr).ToString());
 
 				lines.Add(headline.ToArray());
 			}
