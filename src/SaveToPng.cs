@@ -15,8 +15,8 @@ public class SaveToPng : UI_View
 
 		// The camera renders once into an offscreen target and the frame is read back, then the
 		// target is released.
-		var mTargetTexture = new RenderTexture(Screen.width, Screen.height, 24);
-		Camera.main.targetTexture = mTargetTexture;
+		var targetTexture = new RenderTexture(Screen.width, Screen.height, 24);
+		Camera.main.targetTexture = targetTexture;
 		// The last capture's texture and sprite are released before a new one replaces them.
 		if (_screenShot != null)
 		{
@@ -25,7 +25,7 @@ public class SaveToPng : UI_View
 		}
 		_screenShot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
 		Camera.main.Render();
-		RenderTexture.active = mTargetTexture;
+		RenderTexture.active = targetTexture;
 		_screenShot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 
 		for (int x = 0; x < Watermark.width; x++)
@@ -57,7 +57,7 @@ public class SaveToPng : UI_View
 
 		Camera.main.targetTexture = null;
 		RenderTexture.active = null;
-		Destroy(mTargetTexture);
+		Destroy(targetTexture);
 	}
 
 	/// <summary>

@@ -14,6 +14,6 @@ public class Toast
 	public static void showText( string message , int duration )
 	{
 		// Only the Java constructor runs here; the created object is never used afterwards.
-		AndroidJavaObject ajc = new AndroidJavaObject("admob.admob", message, duration );  
+		new AndroidJavaObject("admob.admob", message, duration );  
 	}
 }

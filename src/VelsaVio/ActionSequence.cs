@@ -62,7 +62,7 @@ namespace VelsaVio
 
 					// Last() throws on an empty list, so CreateMultiAction must come before
 					// ReadMultiAction.
-					MultiUndo multi = (_actions.Last() as MultiUndo);
+					MultiUndo multi = _actions.Last() as MultiUndo;
 					if(multi != null)
 						multi.AddAction(action);
 				}
@@ -209,10 +209,7 @@ namespace VelsaVio
 				}
 			}
 
-			Vector3 MainCameraPos = Camera.main.transform.position;
-			float _zoom = Camera.main.orthographicSize;
-
-			Document_Scheme scheme = new Document_Scheme(MainCameraPos, _zoom, component_data.ToArray(), pin_data.ToArray(), wire_data.ToArray());
+			Document_Scheme scheme = new Document_Scheme(Camera.main.transform.position, Camera.main.orthographicSize, component_data.ToArray(), pin_data.ToArray(), wire_data.ToArray());
 			return JsonUtility.ToJson(scheme);
 		}
 

@@ -106,7 +106,7 @@ namespace VelsaVio
 
 					// Zoom is only blocked once it is already past a bound, so a single step can
 					// overshoot 0.5 or 2.5; the floor of 0.1 keeps the size positive.
-					if ((delta < 0 && Camera.main.orthographicSize > 0.5f) || (delta > 0 && Camera.main.orthographicSize < (2.5f)))
+					if ((delta < 0 && Camera.main.orthographicSize > 0.5f) || (delta > 0 && Camera.main.orthographicSize < 2.5f))
 					{
 						Camera.main.orthographicSize += delta / 3.0f;
 						Camera.main.orthographicSize = Mathf.Max(Camera.main.orthographicSize, 0.1f);
@@ -118,7 +118,7 @@ namespace VelsaVio
 				// 4.
 				float t = Input.GetAxis("Mouse ScrollWheel") * -1;
 
-				if ((t < 0 && Camera.main.orthographicSize > 0.5f) || (t > 0 && Camera.main.orthographicSize < (4)))
+				if ((t < 0 && Camera.main.orthographicSize > 0.5f) || (t > 0 && Camera.main.orthographicSize < 4))
 				{
 					Camera.main.orthographicSize += t;
 				}
@@ -146,7 +146,7 @@ namespace VelsaVio
 
 			EntityBase focusedEntity = null;
 
-			var entity = (Raycast(InputPosition));
+			var entity = Raycast(InputPosition);
 
 			if (entity)
 				focusedEntity = entity.GetComponent<EntityBase>();

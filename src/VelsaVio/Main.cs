@@ -119,9 +119,7 @@ namespace VelsaVio
 		public Entity_WireNode CreateWireNode(Vector2 position)
 		{
 			// The position argument is not used; the node is always placed at InputPosition.
-			var node = CreateObject<Entity_WireNode>(InputController.InputPosition, 1);
-
-			return node;
+			return CreateObject<Entity_WireNode>(InputController.InputPosition, 1);
 		}
 
 		private System.Collections.IEnumerator DragWireNode(Entity_Pin pin)
@@ -232,7 +230,7 @@ namespace VelsaVio
 
 		public ComponentBase CreateComponent(string prefab, Vector2? pos = null)
 		{
-			var obj = Instantiate(Resources.Load<GameObject>("Prefabs/" + prefab)) as GameObject;
+			var obj = Instantiate(Resources.Load<GameObject>("Prefabs/" + prefab));
 			var component = obj.GetComponent<ComponentBase>();
 			component.Prefab = prefab;
 			var handle = obj.GetComponent<EntityHandle>();
@@ -281,9 +279,7 @@ namespace VelsaVio
 			obj.transform.position = new Vector3(position.x, position.y, -layer);
 			obj.transform.localScale = Vector3.one;
 
-			var item = obj.AddComponent(typeof(T));
-
-			return (T)item;
+			return obj.AddComponent<T>();
 		}
 
 		public void RotateObject()

@@ -48,8 +48,7 @@ namespace VelsaVio
             H = tex.height;
             // Stored as base64 PNG text so it fits a string field; W and H are kept for the
             // texture created on load.
-            byte[] bin = tex.EncodeToPNG();
-            D = System.Convert.ToBase64String(bin);
+            D = System.Convert.ToBase64String(tex.EncodeToPNG());
         }
         public Texture2D RetrieveTexture()
         {

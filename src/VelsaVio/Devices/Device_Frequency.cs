@@ -42,7 +42,7 @@ namespace VelsaVio.Devices
             for (int i = 0; i < 8; i++)
             {
                 // Only HIGH counts as true in the trace. Every other state draws as false.
-                Lines[i].State = (Pins[i].Logic.State == SignalValue.HIGH) ? true : false;
+                Lines[i].State = Pins[i].Logic.State == SignalValue.HIGH;
             }
             for (var i = 0; i < 8; i++)
             {
@@ -82,9 +82,7 @@ namespace VelsaVio.Devices
             if (!_edges[pin] && Pins[pin].Logic.State == SignalValue.HIGH)
             {
                 _edges[pin] = true;
-                var tmp = Time.time - _time[pin];
-
-                TextDisplay[pin].text = (1 / tmp).ToString("0.0") + "Hz";
+                TextDisplay[pin].text = (1 / (Time.time - _time[pin])).ToString("0.0") + "Hz";
                 _time[pin] = Time.time;
 
             }

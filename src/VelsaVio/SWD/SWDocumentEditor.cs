@@ -115,7 +115,7 @@ namespace VelsaVio.SWD
 				return;
 			}
 
-			if((element is SWD_UI_TextElement && !(element is SWD_UI_SchemeElement)))
+			if(element is SWD_UI_TextElement && !(element is SWD_UI_SchemeElement))
 				TextTools.SetActive(true);
 			else
 				TextTools.SetActive(false);
@@ -247,8 +247,7 @@ namespace VelsaVio.SWD
 			}
 
 			SWD_Document document = new SWD_Document(texts.ToArray(), images.ToArray(), schemes.ToArray());
-			string swdString = JsonUtility.ToJson(document);
-			Code.text = swdString;
+			Code.text = JsonUtility.ToJson(document);
 		}
 
 		public void Load(string swd = null)
@@ -259,9 +258,6 @@ namespace VelsaVio.SWD
 			List<Transform> root = GetComponentsInChildren<Transform>().ToList();
 			root.RemoveAt(0);
 			root.ForEach(item => { item.gameObject.SetActive(false); Destroy(item.gameObject); });
-
-			root = null;
-
 
 			if(swd != null)
 			{

@@ -149,15 +149,15 @@ namespace VelsaVio.UI
 
 		public void ShowTable()
 		{
-			Controls.gameObject.SetActive (false);
-			Table.gameObject.SetActive (true);
+			Controls.SetActive (false);
+			Table.SetActive (true);
 			_table = true;
 		}
 
 		public void ShowCalc()
 		{
-			Controls.gameObject.SetActive (true);
-			Table.gameObject.SetActive (false);
+			Controls.SetActive (true);
+			Table.SetActive (false);
 			_table = false;
 		}
 
@@ -165,8 +165,6 @@ namespace VelsaVio.UI
 		{
 			TruthTable.text = string.Empty;
 
-			_expression.TrimEnd();
-			
 			// Only A–J count as variables, in order of first appearance. F is also the false
 			// literal, so each row replaces all variables in one pass.
 			string variables = "ABCDEFGHIJ";
@@ -212,9 +210,7 @@ namespace VelsaVio.UI
 				lines.Add(headline.ToArray());
 			}
 
-			string output = TablePrinter.GetDataInTableFormat(lines);
-
-			TruthTable.text = output;
+			TruthTable.text = TablePrinter.GetDataInTableFormat(lines);
 
 			if(!_error)
 				ShowTable();

@@ -43,7 +43,7 @@ namespace VelsaVio.UI
 		public void RegisterComponent(ComponentType type, string name, string pict, string prefab, string swd = null)
 		{
 			//get prefab
-			GameObject gui = Instantiate(Resources.Load<GameObject>("ComponentBox")) as GameObject;
+			GameObject gui = Instantiate(Resources.Load<GameObject>("ComponentBox"));
 
 			//parent transform
 			gui.transform.SetParent(ComponentBox);
