@@ -112,8 +112,8 @@ namespace VelsaVio.UI
 			RegisterComponent(ComponentType.Misc, "Logic probe", "frequency_icon", "Frequency", null);
 
 			
-			// Starts by showing only components of the ComponentType with value 0.
-			Sort(0);
+			// Starts by showing only the gates.
+			Sort(ComponentType.Gates);
 		}
 		
 		private void OnCreateElement(object sender, System.EventArgs e)
